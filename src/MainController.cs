@@ -98,6 +98,17 @@ public class MainController : MonoBehaviour {
         this.enabled = false; 
 	}
 
+    // The static events outlive this object, so its handlers leave with it.
+    void OnDestroy()
+    {
+		GameEventManager.CoinsSend -= GameEventManager_CoinsSend;
+		GameEventManager.GameOverLose -= GameEventManager_GameOverLose;
+        GameEventManager.GameTakeArt -= GameEventManager_GameTakeArt;
+        GameEventManager.GameStart -= GameEventManager_GameStart;
+		GameEventManager.GameOverWin -= GameEventManager_GameOverWin;
+        GameEventManager.GameLoseScientist -= GameEventManager_GameLoseScientist;
+    }
+
    
     private int ScienticsCount;
     public Text ScienticsCountText;
@@ -269,8 +280,8 @@ public class MainController : MonoBehaviour {
       
         if( Input.GetMouseButton(0) )
 		{//если нажали левую кнопку мыши
-            bool overUI = false;
-            // Only touches are checked for UI, so mouse clicks over UI still move the aim.
+            bool overUI = EventSystem.current.IsPointerOverGameObject();
+            // The mouse and each touch are checked for UI, so a click on a button does not move the aim.
             foreach (Touch t in Input.touches)
             {
                 if (EventSystem.current.IsPointerOverGameObject(t.fingerId))

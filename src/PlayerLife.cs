@@ -43,9 +43,9 @@ public class PlayerLife : MonoBehaviour {
             HealthBarRed.SetActive(false);
         else HealthBarRed.SetActive(true);
         HealthBarGreen.transform.localScale = new Vector3(calc_life * MaxHealthBarGreenSize.x, MaxHealthBarGreenSize.y, MaxHealthBarGreenSize.z);
-        // Red width is full green width minus the fraction, not scaled. Example: green width 2,
-        // life half gives red 1.5.
-        HealthBarRed.transform.localScale = new Vector3(MaxHealthBarGreenSize.x - calc_life, MaxHealthBarRedSize.y, MaxHealthBarRedSize.z);
+        // Red width is the part of the full green width that green has lost. Example: green width 2,
+        // life half gives red 1.
+        HealthBarRed.transform.localScale = new Vector3(MaxHealthBarGreenSize.x - calc_life * MaxHealthBarGreenSize.x, MaxHealthBarRedSize.y, MaxHealthBarRedSize.z);
     
     }
 	public void ShotEnemy( float shoot )
@@ -54,9 +54,9 @@ public class PlayerLife : MonoBehaviour {
 
         float calc_life = life / maxLife;
 
-        // A hit at zero or below still runs after Destroy; Destroy takes effect at frame end, so
-        // further hits the same frame may fire the events again.
-        if (life <= 0)
+        // Only the hit that takes life to zero or below kills; Destroy takes effect at frame end, so
+        // further hits the same frame must not fire the events again.
+        if (life <= 0 && life + shoot > 0)
         {
             Instantiate(CrashFire, transform.position, transform.rotation);
 
@@ -80,6 +80,6 @@ public class PlayerLife : MonoBehaviour {
             HealthBarRed.SetActive(false);
         else HealthBarRed.SetActive(true);
         HealthBarGreen.transform.localScale = new Vector3(calc_life * MaxHealthBarGreenSize.x, MaxHealthBarGreenSize.y, MaxHealthBarGreenSize.z);
-        HealthBarRed.transform.localScale = new Vector3(MaxHealthBarGreenSize.x - calc_life, MaxHealthBarRedSize.y, MaxHealthBarRedSize.z);
+        HealthBarRed.transform.localScale = new Vector3(MaxHealthBarGreenSize.x - calc_life * MaxHealthBarGreenSize.x, MaxHealthBarRedSize.y, MaxHealthBarRedSize.z);
     }
 }

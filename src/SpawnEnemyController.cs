@@ -43,6 +43,13 @@ public class SpawnEnemyController : MonoBehaviour {
         GameEventManager.GameOverLose += GameEventManager_GameOverLose;
     }
 
+    // The static events outlive this object, so its handlers leave with it.
+    void OnDestroy()
+    {
+        GameEventManager.GameStart -= GameEventManager_GameStart;
+        GameEventManager.GameOverLose -= GameEventManager_GameOverLose;
+    }
+
     private void GameEventManager_GameOverLose()
     {
         this.enabled = false;

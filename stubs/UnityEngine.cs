@@ -17,9 +17,10 @@ namespace UnityEngine
         internal static readonly List<GameObject> doomed = new List<GameObject>();
         public static bool running = true;
 
-        /// <summary>Empties the scene and sets time, input and the frame rate back, as a fresh start does.</summary>
+        /// <summary>Destroys the scene, as loading a scene does, and sets time, input and the frame rate back.</summary>
         public static void Reset()
         {
+            foreach (GameObject g in objects.ToArray()) g.Die();
             objects.Clear();
             doomed.Clear();
             running = true;
@@ -168,7 +169,14 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        public bool enabled = true;
+        bool isEnabled = true;
+
+        /// <summary>Throws once the component is destroyed, as Unity does.</summary>
+        public bool enabled
+        {
+            get => isEnabled;
+            set => isEnabled = destroyed ? throw new InvalidOperationException(GetType().Name + " has been destroyed") : value;
+        }
     }
 
     public class MonoBehaviour : Behaviour
@@ -479,5 +487,6 @@ namespace UnityEngine.EventSystems
     {
         public static EventSystem current = new EventSystem();
         public bool IsPointerOverGameObject(int pointerId) => false;
+        public bool IsPointerOverGameObject() => false;
     }
 }

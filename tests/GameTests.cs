@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -15,17 +14,9 @@ public class GameTests
 
     public GameTests()
     {
-        ClearEvents();
         main = Scene.Build();
         spawn = main.GetComponent<SpawnEnemyController>();
         Engine.Frame();
-    }
-
-    // GameEventManager's static events outlive a scene.
-    static void ClearEvents()
-    {
-        foreach (FieldInfo f in typeof(GameEventManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-            f.SetValue(null, null);
     }
 
     static string Shown(GameObject g) => g.activeInHierarchy ? g.GetComponentInChildren<Text>().text : null;
@@ -64,6 +55,12 @@ public class GameTests
         Assert.Null(Shown(main.buttonWin));
         Assert.Equal("состояние зоны: беспокойство", spawn.powerzonetext.text);
         Assert.Single(Enemies(spawn));
+        // After a scene reload only the new scene's scripts take the restart.
+        MainController reloaded = Scene.Build();
+        Engine.Frame();
+        reloaded.ButtonRestart();
+        Engine.Frame();
+        Assert.Single(Enemies(reloaded.GetComponent<SpawnEnemyController>()));
     }
 
     [Fact]
@@ -190,7 +187,6 @@ public class GameTests
     [Fact]
     public void ExampleTakesCommandsAndExitEndsIt()
     {
-        ClearEvents();
         StringWriter output = new StringWriter();
         TextWriter console = Console.Out;
         Console.SetOut(output);
