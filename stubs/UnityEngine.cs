@@ -21,7 +21,6 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject g in objects.ToArray()) g.Die();
-            objects.Clear();
             doomed.Clear();
             running = true;
             Time.time = Time.deltaTime = 0;
