@@ -69,7 +69,7 @@ public class MainController : MonoBehaviour {
         buttonWin.SetActive(false);
         instance = this;
 		// Spawned at the origin and nudged 2 units along Z so the aim point starts off the turret.
-		Target = (GameObject)Instantiate( preftarget, new Vector3( 0, 0, 0), Quaternion.identity );
+		Target = Instantiate( preftarget, new Vector3( 0, 0, 0), Quaternion.identity );
 		Target.transform.position = new Vector3(Target.transform.position.x ,Target.transform.position.y , Target.transform.position.z+2  );
 
         //subcribe events
@@ -88,7 +88,7 @@ public class MainController : MonoBehaviour {
             if(tt.childCount<1)
             {
                 
-                GameObject barrel = (GameObject)Instantiate(prefturret, tt.position, Quaternion.identity);
+                GameObject barrel = Instantiate(prefturret, tt.position, Quaternion.identity);
                 barrel.transform.SetParent(tt);
             }
         }
@@ -202,7 +202,7 @@ public class MainController : MonoBehaviour {
         // An existing artifact point is reused rather than duplicated.
         if(!artpoint)
         {
-            artpoint = (GameObject)Instantiate(artpositionPrefab, Vector3.zero, Quaternion.identity);
+            artpoint = Instantiate(artpositionPrefab, Vector3.zero, Quaternion.identity);
             artpoint.transform.position = new Vector3(Random.Range(-5,5), 0, Random.Range(2,5));
         }
         button_outScientist.GetComponent<Button>().interactable = true;

@@ -78,7 +78,7 @@ public class SpawnEnemyController : MonoBehaviour {
 		powerzonetext.text = "состояние зоны: " + powerzonelist [state];
 		// Colour moves from green at level 0 to red at the cap. Example: level 1 of 4 gives 25%
 		// toward red.
-		powerzonetext.color = Color.Lerp( Color.green, Color.red , (float)state / (float)maxleveloffield );
+		powerzonetext.color = Color.Lerp( Color.green, Color.red , (float)state / maxleveloffield );
 		Camera.main.GetComponent< NoiseAndGrain > ().enabled = true;
 		StartCoroutine( "statezonelooker" );
 		myaudio.PlayOneShot (zonestatesound);
@@ -102,7 +102,7 @@ public class SpawnEnemyController : MonoBehaviour {
             Vector2 randvectorCircle = UnityEngine.Random.insideUnitCircle.normalized * DiametrPerimetr;
             // The int upper bound is exclusive, so only types up to the current level can spawn.
             int randenemy = UnityEngine.Random.Range(0, levelOfField+1);
-            GameObject unit = (GameObject)Instantiate( enemys[randenemy], new Vector3( randvectorCircle.x , enemys[ randenemy ].transform.position.y , randvectorCircle.y ), enemys[ randenemy ].transform.rotation ) ;
+            GameObject unit = Instantiate( enemys[randenemy], new Vector3( randvectorCircle.x , enemys[ randenemy ].transform.position.y , randvectorCircle.y ), enemys[ randenemy ].transform.rotation ) ;
             unit.transform.SetParent( listenerUnitsPlace.transform );
             alreadyUnitsEnemys++;
             // After TotalUnitsEnemys spawns the level rises, an interstitial shows and the live
