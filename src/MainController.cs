@@ -69,7 +69,7 @@ public class MainController : MonoBehaviour {
         buttonWin.SetActive(false);
         instance = this;
 		// Spawned at the origin and nudged 2 units along Z so the aim point starts off the turret.
-		Target = Instantiate( preftarget, new Vector3( 0, 0, 0), Quaternion.identity );
+		Target = Instantiate( preftarget, Vector3.zero, Quaternion.identity );
 		Target.transform.position = new Vector3(Target.transform.position.x ,Target.transform.position.y , Target.transform.position.z+2  );
 
         //subcribe events
