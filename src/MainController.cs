@@ -88,8 +88,8 @@ public class MainController : MonoBehaviour {
             if(tt.childCount<1)
             {
                 
-                GameObject barrel = Instantiate(prefturret, tt.position, Quaternion.identity);
-                barrel.transform.SetParent(tt);
+                GameObject turret = Instantiate(prefturret, tt.position, Quaternion.identity);
+                turret.transform.SetParent(tt);
             }
         }
         panelBattle.SetActive(false);
